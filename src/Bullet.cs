@@ -518,7 +518,7 @@ public class Bullet : MonoBehaviour
 		if (TargetTag == TagNames.Player)
 		{
 			//プレイヤーの位置
-			homingTargetPosition = player.transform.position;
+			homingTargetPosition = GameManager.FindGameManager().player.transform.position;
 
 			//弾の期間を0.8秒間にするのはホーミングレーザー（プレイヤー）
 			period = 0.8f;

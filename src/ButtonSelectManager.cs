@@ -20,5 +20,6 @@ public class ButtonSelectManager : MonoBehaviour
 
     public void SelectButton(int index)
     {
+        buttons[index].Select();
     }
 }

@@ -105,7 +105,7 @@ public class CameraEffectManager : MonoBehaviour
         transitionEffect.FadeIn(time, action);
     }
 
-    public void TransitionOut(float time, Action action)
+    public void TransitionOut(float time, Action action = null)
     {
         Vector3 buf = transitionEffect.transform.localScale;
         transitionEffect.transform.localScale = new Vector3(Mathf.Abs(buf.x), Mathf.Abs(buf.y), buf.z);

@@ -41,16 +41,12 @@ public class SaveDataManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Writes plain unencrypted JSON, which the next Load will pass through Decrypt.
+    /// Starts the data anew and writes it as Save does, so a later Save does not bring the old data back.
     /// </summary>
     public void DeleteData()
     {
-        string str = JsonUtility.ToJson(new SaveData());
-
-        StreamWriter writer = new StreamWriter(GetSaveDataPath(), false);
-        writer.Write(str);
-        writer.Flush();
-        writer.Close();
+        saveData = new SaveData();
+        Save();
     }
     
     public static string GetSaveDataPath()

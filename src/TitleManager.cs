@@ -299,6 +299,8 @@ public class TitleManager : MonoBehaviour
     public void LoadMain()
     {
         GameManager.isTutorial = false;
+        // The Main scene loads the file again, so what was set on the title is saved first.
+        saveDataManager.Save();
 
         cameraEffectManager.transitionEffect.SetCutoutRange(0);
         cameraEffectManager.TransitionIn(0.4f, () =>
@@ -310,6 +312,7 @@ public class TitleManager : MonoBehaviour
     public void PlayTutorial()
     {
         GameManager.isTutorial = true;
+        saveDataManager.Save();
 
         // Unlike the main game, the cutout range is not reset here, so the transition uses
         // whatever range was last set.

@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.SendMessageOptions (Unity is not here).
+namespace UnityEngine
+{
+    public enum SendMessageOptions { DontRequireReceiver = 1 }
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.TrailRenderer (Unity is not here).
+namespace UnityEngine
+{
+    public class TrailRenderer : Renderer
+    {
+    }
+}
