@@ -134,7 +134,8 @@ public static class MainScene
         if (game == null || game.player == null) return;
         Vector3 p = game.player.transform.position;
         Aircraft ship = game.player.GetAircraft();
-        output.WriteLine(string.Format(CultureInfo.InvariantCulture, "ship {0:0.00}, {1:0.00}, HP {2:0.#}/{3:0.#}{4}", p.x, p.y, ship.HP, ship.maxHP, ship.Alive ? "" : " (dead)"));
+        output.WriteLine(string.Format(CultureInfo.InvariantCulture, "ship {0:0.00}, {1:0.00}, HP {2:0.#}/{3:0.#}{4}, blade {5:0}/{6:0}, hyper {7:0}/{8:0}", p.x, p.y, ship.HP, ship.maxHP, ship.Alive ? "" : " (dead)",
+            game.player.BladeGauge, game.player.subWeapons.maxBladeGauge, game.player.HyperGauge, game.player.subWeapons.maxHyperGauge));
         output.WriteLine(string.Format(CultureInfo.InvariantCulture, "wave {0}, enemies {1}, bullets {2}, items {3}, time scale {4:0.00}, background {5}",
             game.stageGenerator.RankFromStart, game.stageGenerator.GetAllEnemies().Length,
             game.objectPool.activeBulletsList.Count, game.objectPool.activeItemList.Count, Time.timeScale, backgrounds.background_stage1.activeSelf ? "Sky" : "Grid"));
