@@ -171,7 +171,7 @@ public static class Make
     }
 
     /// <summary>The settings panel (inactive) with SettingsManager, the BGM and SE sliders with their
-    /// SliderTexts in %, and the key config, reset, delete data and back buttons.</summary>
+    /// SliderTexts in %, and the key config (if given), reset, delete data (if given) and back buttons.</summary>
     public static SettingsManager Settings(Transform parent, UnityAction openKeyConfig, UnityAction deleteData, UnityAction back)
     {
         RectTransform panel = Panel("SettingsPanel", parent, false);
@@ -179,9 +179,9 @@ public static class Make
         RectTransform window = settings.settingPanel = Panel("SettingsWindow", panel);
         settings.bgmVolumeSlider = VolumeSlider("BgmSlider", window);
         settings.seVolumeSlider = VolumeSlider("SeSlider", window);
-        Button("KeyConfigButton", window, "KEY CONFIG", openKeyConfig);
+        if (openKeyConfig != null) Button("KeyConfigButton", window, "KEY CONFIG", openKeyConfig);
         Button("ResetSettingsButton", window, "RESET", settings.ResetSettings);
-        Button("DeleteDataButton", window, "DELETE DATA", deleteData);
+        if (deleteData != null) Button("DeleteDataButton", window, "DELETE DATA", deleteData);
         settings.backButton = Button("SettingsBackButton", window, "BACK", back);
         return settings;
     }
@@ -228,10 +228,9 @@ public static class Make
     }
 
     /// <summary>Adds an answer to talking's question, leading to the follow-up talk.</summary>
-    public static Talking Answer(Talking talking, string answer, Talking followUp)
+    public static void Answer(Talking talking, string answer, Talking followUp)
     {
         talking.talkData.answers.Add(new Talking.Answer { answerText = answer, talkData = followUp.talkData });
-        return talking;
     }
 }
 

@@ -18,7 +18,7 @@ public static class GameHost
         Directory.CreateDirectory(dataDir);
         Application.persistentDataPath = dataDir;
         Armors.Create();
-        MainScene.CreatePrefabs();
+        MainContent.Create();
         EngineLoop.RegisterScene("Title", TitleScene.Build);
         EngineLoop.RegisterScene("Main", MainScene.Build);
         EngineLoop.LoadSceneNow("Title");

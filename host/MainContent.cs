@@ -13,7 +13,7 @@ public static class MainContent
     public static ObjectPool.ItemPrefabs items;
     public static DamageText damageText;
     public static List<Stage> stages, itemStages, bossStages;
-    public static Stage[] tutorialStages;
+    static Stage[] tutorialStages;
     static Aircraft lancerPrefab;
 
     public static void Create()

@@ -9,11 +9,11 @@ public static class MainMake
         return Tagged(EngineLoop.CreatePrefab(name), tag, layer);
     }
 
-    /// <summary>A child of parent at local (x, y); with no parent a scene object.</summary>
+    /// <summary>A child of parent at local (x, y).</summary>
     public static GameObject Child(GameObject parent, string name, float x = 0, float y = 0, string tag = null, int layer = 0)
     {
         var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform);
+        go.transform.SetParent(parent.transform);
         go.transform.localPosition = new Vector3(x, y, 0);
         return Tagged(go, tag, layer);
     }

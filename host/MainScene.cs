@@ -6,12 +6,6 @@ using UnityEngine.UI;
 
 public static class MainScene
 {
-    /// <summary>Once at boot: the bullets, effects, items, enemies and stages.</summary>
-    public static void CreatePrefabs()
-    {
-        MainContent.Create();
-    }
-
     static BackgroundManager backgrounds;
 
     public static void Build()
@@ -84,14 +78,12 @@ public static class MainScene
         SettingsManager settings = null;
         Make.Button("PauseSettingsButton", menu, "SETTINGS", () => settings.gameObject.SetActive(true));
         Make.Button("QuitButton", menu, "QUIT", game.Quit);
+        // Key config and data deletion belong to the title's settings.
         settings = Make.Settings(paused, null, null, () =>
         {
             settings.gameObject.SetActive(false);
             ui.resumeButton.Select();
         });
-        // Key config and data deletion belong to the title's settings.
-        foreach (Transform t in settings.settingPanel)
-            if (t.name == "KeyConfigButton" || t.name == "DeleteDataButton") t.gameObject.SetActive(false);
         return ui;
     }
 
@@ -107,13 +99,13 @@ public static class MainScene
     static void Backgrounds()
     {
         BackgroundManager manager = backgrounds = new GameObject("BackgroundManager").AddComponent<BackgroundManager>();
-        manager.background_stage1 = Background(manager.transform, "Sky", 2);
-        manager.background_tutorial = Background(manager.transform, "Grid", 1);
+        manager.background_stage1 = Background(manager.gameObject, "Sky", 2);
+        manager.background_tutorial = Background(manager.gameObject, "Grid", 1);
     }
 
-    static GameObject Background(Transform parent, string name, float speed)
+    static GameObject Background(GameObject parent, string name, float speed)
     {
-        GameObject bg = MainMake.Child(parent.gameObject, name + "Background");
+        GameObject bg = MainMake.Child(parent, name + "Background");
         for (int i = 0; i < 2; i++)
         {
             GameObject tile = MainMake.Child(bg, name + i, 0, 10 * i);

@@ -2,17 +2,14 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class MainTests
 {
-    static GameManager Game => GameManager.FindGameManager();
-
     /// <summary>From the title menu: Play (or Tutorial) with the armor selected, one second in.</summary>
     static TestGame Play(string button = "PlayButton", int armor = 0)
     {
-        var game = new TestGame().Menu();
-        ArmorSelectManager.selectedArmor = armor;
-        game.Run("click " + button, "wait 1");
+        var game = TestGame.Play(button, armor, 1);
         // Unhurt, so the ship's death (the Ship issue) does not end a test's game.
         Game.player.GetAircraft().IsInvisible = true;
         return game;
@@ -186,7 +183,7 @@ public class MainTests
     }
 
     [Fact]
-    public void M12_TutorialTalksThenPlaysItsSteps_TheLastEndsTheGame()
+    public void M12_TutorialTalksOnTheGrid_ThenShowsItsObjectiveAndStages()
     {
         var game = Play("TutorialButton", 1);
         string shown = game.Run("wait 3", "show");
@@ -199,11 +196,6 @@ public class MainTests
         shown = game.Run("show");
         Assert.Contains("text ObjectiveText: Shoot the drones with Space", shown);
         Assert.NotEmpty(Enemies);
-        Game.tutorialManager.tutorialMethods[0].time = 1;
-        Assert.Contains("state Tutorial", game.Run("wait 1.5", "show"));
-        Assert.Single(Game.tutorialManager.tutorialMethods);
-        Game.tutorialManager.NextTutorial();
-        Assert.Contains("scene Title", game.Run("wait 1", "show"));
     }
 
     [Fact]
@@ -340,7 +332,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Tutorial_AStepEndsByItsTimeOrThreeSecondsAfterItsWaves()
+    public void Tutorial_AStepEndsByItsTimeOrThreeSecondsAfterItsWaves_TheLastEndsTheGame()
     {
         var game = Play("TutorialButton");
         var tutorial = Game.tutorialManager;

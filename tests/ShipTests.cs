@@ -2,20 +2,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class ShipTests
 {
-    static GameManager Game => GameManager.FindGameManager();
     static PlayerController Ship => Game.player;
-
-    /// <summary>From the menu into a game with the given armor, waves coming.</summary>
-    static TestGame Play(int armor = 0, float wait = 3)
-    {
-        var game = new TestGame().Menu();
-        ArmorSelectManager.selectedArmor = armor;
-        game.Run("click PlayButton", "wait " + wait);
-        return game;
-    }
 
     static Bullet EnemyBulletAt(Vector3 position)
     {
@@ -30,7 +21,7 @@ public class ShipTests
     [Fact]
     public void M2_ShipMovesInsideTheView_WeaponsAndOptionsFire()
     {
-        var game = Play(1);
+        var game = Play(armor: 1);
         game.Run("hold UpArrow", "wait 0.5", "release UpArrow");
         Assert.InRange(Ship.transform.position.y, -1.7f, -1.4f);
         game.Run("hold LeftArrow", "wait 3", "release LeftArrow");
@@ -47,7 +38,7 @@ public class ShipTests
     [Fact]
     public void M7_BladeDamagesEnemiesInReach_RemovesTheirBullets_Refills()
     {
-        var game = Play(0, 6);
+        var game = Play(wait: 6);
         Aircraft enemy = EnemyAboveShip();
         Bullet bullet = EnemyBulletAt(Ship.transform.position + new Vector3(-1, 0));
         float hp = enemy.HP;
@@ -133,8 +124,7 @@ public class ShipTests
     [Fact]
     public void TutorialDeathBringsBackTheSameStep()
     {
-        var game = new TestGame().Menu();
-        game.Run("click TutorialButton", "wait 3");
+        var game = Play("TutorialButton");
         Game.tutorialManager.NextTutorial();
         Ship.GetAircraft().Damage(999);
         string shown = game.Run("wait 3", "show");

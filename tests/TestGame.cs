@@ -17,7 +17,6 @@ public class TestGame
         GameManager.isTutorial = false;
         ArmorSelectManager.selectedArmor = 0;
         TutorialManager.tutorialMethods_backup = null;
-        Time.timeScale = 1;
         this.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
@@ -46,6 +45,8 @@ public class TestGame
 
     public static TitleManager Title => TitleManager.FindTitleManager();
 
+    public static GameManager Game => GameManager.FindGameManager();
+
     /// <summary>Past tap-to-start to the main menu, as a player who has played before.</summary>
     public TestGame Menu(int? coins = null)
     {
@@ -53,6 +54,16 @@ public class TestGame
         Data.coin = coins ?? Data.coin;
         Run("key Space", "wait 1");
         return this;
+    }
+
+    /// <summary>From the title menu into Main by button (PlayButton or TutorialButton) with the armor
+    /// selected, wait seconds in.</summary>
+    public static TestGame Play(string button = "PlayButton", int armor = 0, int wait = 3)
+    {
+        var game = new TestGame().Menu();
+        ArmorSelectManager.selectedArmor = armor;
+        game.Run("click " + button, "wait " + wait);
+        return game;
     }
 
     /// <summary>The save file as it loads: decrypted and parsed.</summary>

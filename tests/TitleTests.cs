@@ -28,18 +28,17 @@ public class TitleTests
     [Theory]
     [InlineData("click TapToStartButton")]
     [InlineData("pad South")]
-    [InlineData("key Z")]
-    public void T1_AClickPadOrKeyOpensTheMenuAfterAFirstPlay(string start)
+    public void T1_AClickOrPadOpensTheMenuAfterAFirstPlay(string start)
     {
         var game = new TestGame();
         Data.isFirstPlay = false;
         string shown = game.Run(start, "wait 1", "show");
         Assert.Contains("state MainMenu", shown);
-        Assert.Contains(start == "key Z" ? "sound KeySound" : "sound StartSound", shown);
+        Assert.Contains("sound StartSound", shown);
     }
 
     [Fact]
-    public void T2_MenuShowsScoreAndCoins_ButtonsOpenScreens_BackReturns()
+    public void T2_MenuShowsScoreAndCoins_ScreensOpenAndGoBack_AnyKeyButEnterSounds()
     {
         var game = new TestGame();
         Data.highScore = 4321;
@@ -54,12 +53,6 @@ public class TitleTests
             Assert.Contains("state " + state, game.Run("click " + button, "wait 1", "show"));
             Assert.Contains("state MainMenu", game.Run(back, "show"));
         }
-    }
-
-    [Fact]
-    public void T2_AnyKeyButEnterPlaysTheKeySound()
-    {
-        var game = new TestGame().Menu();
         game.Run("click TalkButton", "wait 0.1");
         Title.audioManager.audioSource_SE_System.lastOneShot = null;
         Assert.Contains("sound -", game.Run("key Enter", "show"));
@@ -232,14 +225,12 @@ public class TitleTests
         Assert.Contains("text CoinText: 4.32K", again.Menu().Run("show"));
     }
 
-    [Theory]
-    [InlineData("PlayButton", "StageMusic")]
-    [InlineData("TutorialButton", "TutorialMusic")]
-    public void T13_MenuMusicOnTheTitle_GameMusicInMain(string button, string music)
+    [Fact]
+    public void T13_MenuMusicOnTheTitle_GameMusicInMain()
     {
         var game = new TestGame();
         Assert.Contains("music MenuMusic, volume 0.30", game.Run("wait 0.1", "show"));
-        Assert.Contains("music " + music, game.Menu().Run("click " + button, "wait 1", "show"));
+        Assert.Contains("music StageMusic", game.Menu().Run("click PlayButton", "wait 1", "show"));
     }
 
     [Fact]

@@ -9,7 +9,7 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transformField;
 
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public string tag { set => gameObject.tag = value; }
 
         public bool CompareTag(string tag) => gameObject.tag == tag;
 
@@ -19,6 +19,6 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
 
-        public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, null, options);
+        public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, null);
     }
 }

@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.Out.WriteLine(message);
 
-        public static void LogError(object message) => Console.Out.WriteLine(message);
-
         // As Unity's console shows an exception: type, message, then the script's stack (the engine's frames left out).
         public static void LogException(Exception exception)
         {

@@ -100,7 +100,7 @@ namespace UnityEngine
         }
 
         // To every MonoBehaviour of the object, disabled ones too.
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, object value)
         {
             object[] args = { value };
             foreach (var c in components.ToArray())

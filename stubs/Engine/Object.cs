@@ -32,9 +32,5 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
 
         public static implicit operator bool(Object o) => !IsNull(o);
-
-        public override bool Equals(object other) => base.Equals(other);
-
-        public override int GetHashCode() => base.GetHashCode();
     }
 }

@@ -5,10 +5,6 @@ namespace UnityEngine
     {
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
-        public Vector2 anchoredPosition
-        {
-            get => localPos;
-            set => localPos = new Vector3(value.x, value.y, localPos.z);
-        }
+        public Vector2 anchoredPosition { set => localPos = new Vector3(value.x, value.y, localPos.z); }
     }
 }

@@ -12,7 +12,7 @@ namespace UnityEngine
 
         public static float time => (float)clock;
 
-        public static float fixedDeltaTime { get; internal set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
 
         public static float timeScale { get; set; } = 1f;
     }

@@ -13,9 +13,9 @@ namespace UnityEngine
         [NonSerialized] internal Transform parentT;
         [NonSerialized] internal List<Transform> children = new List<Transform>();
 
-        public Vector3 localPosition { get => localPos; set => localPos = value; }
+        public Vector3 localPosition { set => localPos = value; }
 
-        public Quaternion localRotation { get => localRot; set => localRot = value; }
+        public Quaternion localRotation { set => localRot = value; }
 
         public Vector3 localScale { get => localScl; set => localScl = value; }
 
@@ -73,12 +73,8 @@ namespace UnityEngine
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 
         // In self space.
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            var q = localRot * Quaternion.Euler(xAngle, yAngle, zAngle);
-            float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-            localRot = new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
-        }
+        public void Rotate(float xAngle, float yAngle, float zAngle) =>
+            localRot = Quaternion.Normalize(localRot * Quaternion.Euler(xAngle, yAngle, zAngle));
 
         public Vector3 TransformPoint(Vector3 point)
         {
@@ -94,12 +90,10 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
-        public int childCount => children.Count;
-
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         // World scale, rotation ignored.
-        Vector3 LossyScale() => parentT == null ? localScl : Multiply(parentT.LossyScale(), localScl);
+        internal Vector3 LossyScale() => parentT == null ? localScl : Multiply(parentT.LossyScale(), localScl);
 
         static Vector3 Multiply(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 

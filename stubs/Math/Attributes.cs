@@ -14,11 +14,7 @@ namespace UnityEngine
     public class ExecuteInEditMode : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute
-    {
-        public Type m_Type0;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-    }
+    public class RequireComponent : Attribute { public RequireComponent(Type requiredComponent) { } }
 
     // The engine orders Awake, OnEnable, Start and Update by it (lower first).
     [AttributeUsage(AttributeTargets.Class)]

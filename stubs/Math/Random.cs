@@ -3,9 +3,7 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random rng = new System.Random();
-
-        public static void InitState(int seed) { rng = new System.Random(seed); }
+        static readonly System.Random rng = new System.Random();
 
         // 0..1, both ends included.
         static float value => rng.Next(0x1000001) / 16777216f;

@@ -44,12 +44,11 @@ namespace UnityEngine
             return true;
         }
 
-        // Absolute world scale in x and y (parents' scales multiplied, rotation ignored).
+        // Absolute world scale in x and y.
         internal static Vector2 LossyScale(Transform t)
         {
-            float x = 1, y = 1;
-            for (; t != null; t = t.parent) { x *= t.localScale.x; y *= t.localScale.y; }
-            return new Vector2(Mathf.Abs(x), Mathf.Abs(y));
+            Vector3 s = t.LossyScale();
+            return new Vector2(Mathf.Abs(s.x), Mathf.Abs(s.y));
         }
     }
 }

@@ -73,9 +73,9 @@ namespace UnityEngine
 
         static void Deliver(Collider2D self, Collider2D other, string message)
         {
-            self.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+            self.gameObject.SendMessage(message, other);
             if (self.body != null && self.body.gameObject != self.gameObject)
-                self.body.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+                self.body.gameObject.SendMessage(message, other);
         }
 
         static bool Overlap(Collider2D a, Collider2D b)

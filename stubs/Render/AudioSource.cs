@@ -23,6 +23,6 @@ namespace UnityEngine
 
         public void UnPause() { if (paused) Play(); }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
     }
 }

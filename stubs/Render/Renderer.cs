@@ -33,7 +33,7 @@ namespace UnityEngine
                     if (!r.visible) { r.visible = true; shown.Add(r); changed.Add(r); }
                 }
             }
-            foreach (var r in changed) Message(r, "OnBecameVisible");
+            foreach (var r in changed) r.gameObject.SendMessage("OnBecameVisible", null);
             changed.Clear();
             // Out of view, disabled, deactivated or destroyed.
             for (int i = shown.Count - 1; i >= 0; i--)
@@ -45,13 +45,8 @@ namespace UnityEngine
                 r.visible = false;
                 if (r != null) changed.Add(r);
             }
-            foreach (var r in changed) Message(r, "OnBecameInvisible");
+            foreach (var r in changed) r.gameObject.SendMessage("OnBecameInvisible", null);
             changed.Clear();
-        }
-
-        static void Message(Renderer r, string name)
-        {
-            r.gameObject.SendMessage(name, null, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

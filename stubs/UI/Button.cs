@@ -8,6 +8,6 @@ namespace UnityEngine.UI
         [System.Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 }

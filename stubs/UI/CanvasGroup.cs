@@ -3,6 +3,6 @@ namespace UnityEngine
 {
     public class CanvasGroup : Behaviour
     {
-        public float alpha { get; set; } = 1;
+        public float alpha = 1;
     }
 }

@@ -1,12 +1,10 @@
-// Stand-in for UnityEngine.YieldInstruction and the waits a coroutine yields (Unity is not here).
+// Stand-in for UnityEngine's waits a coroutine yields (Unity is not here).
 using System;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
     // Scaled time.
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -20,7 +18,7 @@ namespace UnityEngine
     }
 
     // Resumes after the next fixed step's FixedUpdate.
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForFixedUpdate { }
 
     // Checked once a frame after Update.
     public sealed class WaitUntil
