@@ -10,11 +10,11 @@ public static class Armors
     {
         All = new[]
         {
-            new Armor { armorName = "Vanguard", info = "A plain ship: a straight shot.", cost = 0,
+            new Armor { armorName = "Vanguard", sprite_character = Make.Sprite("Vanguard"), info = "A plain ship: a straight shot.", cost = 0,
                 playerPrefab = Ship("Vanguard", 20, new PlayerController.PlayerStatus { shotLevel = 1 }, 0) },
-            new Armor { armorName = "Hornet", info = "Missiles, a laser and two options.", cost = 2000,
+            new Armor { armorName = "Hornet", sprite_character = Make.Sprite("Hornet"), info = "Missiles, a laser and two options.", cost = 2000,
                 playerPrefab = Ship("Hornet", 15, new PlayerController.PlayerStatus { shotLevel = 1, homingMissile = 1, homingLaser = 1 }, 2) },
-            new Armor { armorName = "Bastion", info = "Heavy: shotgun and shock wave.", cost = 5000,
+            new Armor { armorName = "Bastion", sprite_character = Make.Sprite("Bastion"), info = "Heavy: shotgun and shock wave.", cost = 5000,
                 playerPrefab = Ship("Bastion", 30, new PlayerController.PlayerStatus { shotLevel = 2, shotgun = 1, shockWave = 1 }, 0) },
         };
     }
