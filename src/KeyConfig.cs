@@ -67,7 +67,7 @@ public class KeyConfig
     // Return: Show information
     public string GetInfo() {
         return 
-            $"Shot: {shotButton}\n" +
+            $"Shot: {shotKey}\n" +
             $"Blade: {bladeKey}\n" +
             $"Hyper: {hyperKey}\n" +
             $"Pause: {pauseKey}";

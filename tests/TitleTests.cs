@@ -1,4 +1,4 @@
-// The title's jobs T1-T13 through the Title scene as host/ builds it, with typed commands; then the rules they rest on.
+// The title's jobs T1-T14 through the Title scene as host/ builds it, with typed commands; then the rules they rest on.
 using System;
 using System.IO;
 using UnityEngine.InputSystem;
@@ -231,6 +231,23 @@ public class TitleTests
         var game = new TestGame();
         Assert.Contains("music MenuMusic, volume 0.30", game.Run("wait 0.1", "show"));
         Assert.Contains("music StageMusic", game.Menu().Run("click PlayButton", "wait 1", "show"));
+    }
+
+    [Fact]
+    public void T14_KeysAndPadMoveTheSelection_SlidersTakeLeftAndRight()
+    {
+        var game = new TestGame().Menu();
+        Assert.Contains("selected TutorialButton", game.Run("key DownArrow", "show"));
+        Assert.Contains("selected StoriesButton", game.Run("pad DpadDown", "stick 0 -1", "wait 0.1", "show"));
+        Assert.Contains("selected BgmSlider", game.Run("stick 0 0", "key S", "key S", "key Enter", "wait 1",
+            "key UpArrow", "key UpArrow", "key UpArrow", "key UpArrow", "key UpArrow", "key UpArrow", "show"));
+        string shown = game.Run("key RightArrow", "wait 0.1", "show");
+        Assert.Contains("text BgmSliderText: 60%", shown);
+        Assert.Contains("selected BgmSlider", shown);
+        Assert.Contains("Shot: Space", game.Run("key Escape", "key Enter", "wait 3", "hold UpArrow", "wait 0.5", "release UpArrow"));
+        shown = game.Run("key Escape", "wait 0.5", "key DownArrow", "key Enter", "wait 0.5", "show");
+        Assert.Contains("state Playing", shown);
+        Assert.Contains("ship 0.00, -4.00, HP 20/20", shown);
     }
 
     [Fact]

@@ -6,7 +6,7 @@ namespace UnityEngine.UI
         public RectTransform fillRect;
         float max = 1, val;
 
-        public float maxValue { set { max = value; this.value = val; } }
+        public float maxValue { get => max; set { max = value; this.value = val; } }
         public float value { get => val; set => val = Mathf.Clamp(value, 0, max); }
     }
 }
