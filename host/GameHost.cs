@@ -47,7 +47,10 @@ public static class GameHost
                     Tap(() => InputSystem.Press(button), () => InputSystem.Release(button));
                     break;
                 case "stick": Connect(); InputSystem.SetStick(new Vector2(Number(a[1]), Number(a[2]))); break;
-                case "unplug": InputSystem.RemoveGamepad(); break;
+                case "unplug":
+                    if (a.Length > 1 && a[1] == "keyboard") InputSystem.RemoveKeyboard();
+                    else InputSystem.RemoveGamepad();
+                    break;
                 case "click": Click(a[1], output); break;
                 case "slide":
                     Slider slider = Find<Slider>(a[1]);

@@ -27,12 +27,20 @@ public class Aircraft : MonoBehaviour
     private GameManager gameManager;
 
     private bool isFlashing;
+    private Color defColor;
 
     private void OnEnable()
     {
         // Re-enabling a pooled aircraft fully heals and revives it.
         HP = maxHP;
         Alive = true;
+
+        // A flash cut short by a deactivation gives back its color here, so the next hit flashes.
+        if (isFlashing)
+        {
+            spriteRenderer.color = defColor;
+            isFlashing = false;
+        }
     }
 
     private void Start()
@@ -123,8 +131,8 @@ public class Aircraft : MonoBehaviour
     {
         foreach (Aircraft child in childAircrafts)
         {
-            // Entries destroyed since the last Update cleanup are skipped.
-            if (child == null) continue;
+            // Entries destroyed since the last Update cleanup, and pooled ones already dead, are skipped.
+            if (child == null || !child.Alive) continue;
 
             child.Die();
         }
@@ -146,7 +154,7 @@ public class Aircraft : MonoBehaviour
 
         isFlashing = true;
 
-        Color defColor = spriteRenderer.color;
+        defColor = spriteRenderer.color;
 
         spriteRenderer.color = new Color(1, 0.65f, 0.65f);
 

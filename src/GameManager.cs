@@ -80,11 +80,11 @@ public class GameManager : MonoBehaviour
             case State.Playing:
                 // The same configured key or button toggles pause. Each branch checks only its own
                 // state, so one press acts once.
-                if (Keyboard.current[SaveDataManager.saveData.keyConfig.pauseKey].wasPressedThisFrame) Pause();
+                if (Keyboard.current != null && Keyboard.current[SaveDataManager.saveData.keyConfig.pauseKey].wasPressedThisFrame) Pause();
                 if (Gamepad.current != null && Gamepad.current[SaveDataManager.saveData.keyConfig.pauseButton].wasPressedThisFrame) Pause();
                 break;
             case State.Paused:
-                if (Keyboard.current[SaveDataManager.saveData.keyConfig.pauseKey].wasPressedThisFrame) Resume();
+                if (Keyboard.current != null && Keyboard.current[SaveDataManager.saveData.keyConfig.pauseKey].wasPressedThisFrame) Resume();
                 if (Gamepad.current != null && Gamepad.current[SaveDataManager.saveData.keyConfig.pauseButton].wasPressedThisFrame) Resume();
                 break;
         }

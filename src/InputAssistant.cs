@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 
 /// <summary>
-/// Keyboard.current and Mouse.current are used without null checks, so those helpers need the
-/// device present. Only the gamepad helpers handle a missing device.
+/// Mouse.current is used without a null check, so the mouse helpers need the device present.
+/// The keyboard and gamepad helpers handle a missing device.
 /// </summary>
 public static class InputAssistant
 {
@@ -20,6 +20,9 @@ public static class InputAssistant
     /// <returns></returns>
     public static float GetAxisRaw(Axis axis)
     {
+        // No keyboard, no key direction.
+        if (Keyboard.current == null) return 0;
+
         switch (axis)
         {
             //新インプットシステムのキー入力で、いつでも判定可能なもの
@@ -52,7 +55,6 @@ public static class InputAssistant
         if (Gamepad.current != null)
         {
             var g = Gamepad.current;
-            // While a gamepad is connected, keyboard presses are never checked here.
             return g.aButton.wasPressedThisFrame ||
                     g.bButton.wasPressedThisFrame ||
                     g.xButton.wasPressedThisFrame ||
@@ -60,11 +62,12 @@ public static class InputAssistant
                     g.buttonNorth.wasPressedThisFrame ||
                     g.buttonSouth.wasPressedThisFrame ||
                     g.buttonWest.wasPressedThisFrame ||
-                    g.buttonEast.wasPressedThisFrame;
+                    g.buttonEast.wasPressedThisFrame ||
+                    (Keyboard.current != null && Keyboard.current.anyKey.wasPressedThisFrame);
         }
         else
         {
-            return Keyboard.current.anyKey.wasPressedThisFrame;
+            return Keyboard.current != null && Keyboard.current.anyKey.wasPressedThisFrame;
         }
     }
 

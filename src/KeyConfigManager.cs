@@ -185,7 +185,7 @@ public class KeyConfigManager : MonoBehaviour
 
     private System.Collections.IEnumerator DelayWaitForInput() {
         yield return new WaitUntil(() => 
-            Keyboard.current.enterKey.wasReleasedThisFrame ||
+            (Keyboard.current != null && Keyboard.current.enterKey.wasReleasedThisFrame) ||
             (Gamepad.current != null && Gamepad.current.aButton.wasReleasedThisFrame)
         );
         waitingForInput = true;

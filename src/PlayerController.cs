@@ -62,8 +62,9 @@ public class PlayerController : MonoBehaviour
 
         KeyConfig keys = SaveDataManager.saveData.keyConfig;
         Gamepad pad = Gamepad.current;
+        Keyboard keyboard = Keyboard.current;
 
-        if (Keyboard.current[keys.shotKey].isPressed || (pad != null && pad[keys.shotButton].isPressed))
+        if ((keyboard != null && keyboard[keys.shotKey].isPressed) || (pad != null && pad[keys.shotButton].isPressed))
         {
             foreach (Shooter s in weapons)
             {
@@ -78,13 +79,13 @@ public class PlayerController : MonoBehaviour
 
         BladeGauge = Mathf.Clamp(BladeGauge + subWeapons.bladeChargeSpeed * Time.deltaTime, 0, subWeapons.maxBladeGauge);
         if (BladeGauge >= subWeapons.maxBladeGauge &&
-            (Keyboard.current[keys.bladeKey].wasPressedThisFrame || (pad != null && pad[keys.bladeButton].wasPressedThisFrame)))
+            ((keyboard != null && keyboard[keys.bladeKey].wasPressedThisFrame) || (pad != null && pad[keys.bladeButton].wasPressedThisFrame)))
         {
             Blade();
         }
 
         if (HyperGauge >= subWeapons.maxHyperGauge &&
-            (Keyboard.current[keys.hyperKey].wasPressedThisFrame || (pad != null && pad[keys.hyperButton].wasPressedThisFrame)))
+            ((keyboard != null && keyboard[keys.hyperKey].wasPressedThisFrame) || (pad != null && pad[keys.hyperButton].wasPressedThisFrame)))
         {
             Hyper();
         }

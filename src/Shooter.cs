@@ -443,9 +443,11 @@ public class Shooter : MonoBehaviour
     /// </summary>
     public void StopShooter()
     {
-        // Also stops ShotMultithred and any running StopShooterCourutine on this component.
+        // Also stops ShotMultithred and any running StopShooterCourutine on this component, so the
+        // block that coroutine would lift is lifted here.
         StopAllCoroutines();
         IsShooting = false;
+        CantShot = false;
         nonShotCounter = 0f;
     }
 

@@ -30,6 +30,7 @@ public class TalkManager : MonoBehaviour
     private bool isSaying;
     private bool isTalking;
     private bool isAsking;
+    private bool isClosing;
     List<Talking.Serif> serifList;
     List<Talking.Answer> answerList;
 
@@ -53,7 +54,7 @@ public class TalkManager : MonoBehaviour
     {
         if(isTalking)
         {
-            if (!isAsking && !isSaying)
+            if (!isAsking && !isSaying && !isClosing)
             {
                 if (GetInput)
                 {
@@ -155,7 +156,7 @@ public class TalkManager : MonoBehaviour
             {
                 // Grows each button from zero to full height over 0.12 seconds scaled by
                 // animationSpeed, using unscaled time so a slowed game does not slow it.
-                child.localScale = new Vector3(1, Mathf.InverseLerp(0.12f * animationSpeed, 0, counter), 1);
+                child.localScale = new Vector3(1, Mathf.InverseLerp(0.12f, 0, counter), 1);
             }
             yield return null;
             counter -= Time.unscaledDeltaTime * animationSpeed;
@@ -241,6 +242,8 @@ public class TalkManager : MonoBehaviour
     }
     private IEnumerator QuitTalkCorutine()
     {
+        // Input is not read while the window closes, so the close runs once.
+        isClosing = true;
         serifText.text = "";
         arrowIcon.enabled = false;
 
@@ -256,6 +259,7 @@ public class TalkManager : MonoBehaviour
         // The title screen moves on to tutorial, story list or main menu only after the window
         // closes; in a level nothing follows.
         isTalking = false;
+        isClosing = false;
 
         if (titleManager != null)
         {
@@ -277,9 +281,8 @@ public class TalkManager : MonoBehaviour
     {
         get
         {
-            // Gamepad is null-checked, but Keyboard.current is read without a check.
             return (InputAssistant.GetMouseButtonDown(0) ||
-                Keyboard.current.enterKey.wasPressedThisFrame ||
+                (Keyboard.current != null && Keyboard.current.enterKey.wasPressedThisFrame) ||
                 (Gamepad.current != null && Gamepad.current.aButton.wasPressedThisFrame));
         }
     }

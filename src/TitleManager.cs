@@ -37,6 +37,7 @@ public class TitleManager : MonoBehaviour
     /// tap-to-start screen.
     /// </summary>
     private static bool init;
+    private bool isStarting;
 
     public enum State
     {
@@ -110,7 +111,7 @@ public class TitleManager : MonoBehaviour
     {
         if (state == State.TapToStart)
         {
-            if (Input.GetMouseButtonDown(0) || InputAssistant.GetMouseButtonDown(0) || Keyboard.current.anyKey.wasPressedThisFrame || InputAssistant.GetAnyButtonDown())
+            if (Input.GetMouseButtonDown(0) || InputAssistant.GetMouseButtonDown(0) || (Keyboard.current != null && Keyboard.current.anyKey.wasPressedThisFrame) || InputAssistant.GetAnyButtonDown())
             {
                 StartGame();
             }
@@ -118,7 +119,7 @@ public class TitleManager : MonoBehaviour
 
         // Escape or gamepad B acts as "back", except while key config is waiting for a binding, so
         // the key being bound does not also close the menu.
-        bool anyBackKey = Keyboard.current.escapeKey.wasPressedThisFrame || (Gamepad.current != null && Gamepad.current.bButton.wasPressedThisFrame);
+        bool anyBackKey = (Keyboard.current != null && Keyboard.current.escapeKey.wasPressedThisFrame) || (Gamepad.current != null && Gamepad.current.bButton.wasPressedThisFrame);
         anyBackKey = anyBackKey && !keyConfigManager.IsWaiting();
 
         switch (state)
@@ -141,7 +142,7 @@ public class TitleManager : MonoBehaviour
         }
 
         // Enter is excluded so that confirming does not also play the key click.
-        if (Keyboard.current.anyKey.wasPressedThisFrame && !Keyboard.current.enterKey.wasPressedThisFrame)
+        if (Keyboard.current != null && Keyboard.current.anyKey.wasPressedThisFrame && !Keyboard.current.enterKey.wasPressedThisFrame)
         {
             audioManager.PlaySE(keySound);
         }
@@ -149,6 +150,10 @@ public class TitleManager : MonoBehaviour
 
     public void StartGame()
     {
+        // A second press during the transition does not start the game again.
+        if (isStarting) return;
+        isStarting = true;
+
         audioManager.PlaySE(startSound);
 
         // Saves before the transition so any state changed on the title is on disk before the

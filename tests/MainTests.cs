@@ -103,6 +103,29 @@ public class MainTests
     }
 
     [Fact]
+    public void PooledAircraft_FlashesAgainWhenBack_ADeadChildIsNotKilledTwice()
+    {
+        var game = Play();
+        game.Run("wait 1");
+        var enemies = Enemies.Where(e => e.CompareTag(TagNames.Enemy)).ToArray();
+        Aircraft parent = enemies[0], child = enemies[1];
+        Color color = child.spriteRenderer.color;
+        child.dontDestroyOnDied = true;
+        // Killed mid-flash and enabled again from the pool: its own color back, and the next hit flashes.
+        child.Damage(999);
+        child.gameObject.SetActive(true);
+        Assert.Equal(color, child.spriteRenderer.color);
+        child.Damage(1);
+        Assert.NotEqual(color, child.spriteRenderer.color);
+        // A pooled child that has died already is skipped when its parent dies.
+        child.Damage(999);
+        parent.childAircrafts.Add(child);
+        int score = Game.scoreManager.Score;
+        parent.Damage(999);
+        Assert.Equal(score + parent.score, Game.scoreManager.Score);
+    }
+
+    [Fact]
     public void M6_DropsFallAndCome_CoinsHealingAndPowerUpsWork()
     {
         var game = Play();

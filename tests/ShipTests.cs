@@ -33,6 +33,11 @@ public class ShipTests
         // The options trail the ship along its path, in their spacing.
         Assert.InRange(Ship.options[0].transform.position.x - Ship.transform.position.x, 0.3f, 0.7f);
         Assert.InRange(Ship.options[1].transform.position.x - Ship.options[0].transform.position.x, 0.3f, 0.7f);
+        // Two timed stops in a row: the weapon may shoot again once they are over.
+        Ship.weapons[0].StopShooter(0.2f);
+        Ship.weapons[0].StopShooter(0.2f);
+        game.Run("wait 0.5");
+        Assert.False(Ship.weapons[0].CantShot);
     }
 
     [Fact]

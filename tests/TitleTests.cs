@@ -32,7 +32,8 @@ public class TitleTests
     {
         var game = new TestGame();
         Data.isFirstPlay = false;
-        string shown = game.Run(start, "wait 1", "show");
+        // A second press during the 0.4 s transition does not start it again.
+        string shown = game.Run(start, "wait 0.1", start, "wait 0.3", "show");
         Assert.Contains("state MainMenu", shown);
         Assert.Contains("sound StartSound", shown);
     }
@@ -248,6 +249,23 @@ public class TitleTests
         shown = game.Run("key Escape", "wait 0.5", "key DownArrow", "key Enter", "wait 0.5", "show");
         Assert.Contains("state Playing", shown);
         Assert.Contains("ship 0.00, -4.00, HP 20/20", shown);
+    }
+
+    [Fact]
+    public void WithoutAKeyboard_ThePadStartsTalksRebindsGoesBackAndPlays()
+    {
+        var game = new TestGame();
+        Data.isFirstPlay = false;
+        Assert.Contains("state MainMenu", game.Run("unplug keyboard", "pad South", "wait 1", "show"));
+        game.Run("click TalkButton");
+        for (int i = 0; i < 20 && Title.state == TitleManager.State.Talk; i++) game.Run("pad South", "wait 1");
+        Assert.Equal(TitleManager.State.MainMenu, Title.state);
+        string shown = game.Run("click SettingsButton", "wait 1", "click KeyConfigButton", "wait 1", "click ShotKeyButton", "pad South", "pad North", "show");
+        Assert.Contains("button ShotKeyButton: North", shown);
+        Assert.Contains("state Settings", game.Run("pad East", "show"));
+        game.Run("pad East", "click PlayButton", "wait 1.5", "stick 0 1", "wait 0.5", "pad Start");
+        Assert.Equal(GameManager.State.Paused, Game.state);
+        Assert.True(Game.player.transform.position.y > -4);
     }
 
     [Fact]

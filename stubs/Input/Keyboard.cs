@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.InputSystem.Keyboard (Unity is not here); always present.
+// Stand-in for UnityEngine.InputSystem.Keyboard (Unity is not here); present until InputSystem.RemoveKeyboard.
 using System;
 using System.Collections.Generic;
 using UnityEngine.InputSystem.Controls;

@@ -25,7 +25,7 @@ namespace UnityEngine.EventSystems
             if (current != this) return;
             Move();
             // Submit: Enter or gamepad South presses the selected button, as the UI input module does.
-            if (!Keyboard.current.enterKey.wasPressedThisFrame &&
+            if (!(Keyboard.current != null && Keyboard.current.enterKey.wasPressedThisFrame) &&
                 !(Gamepad.current != null && Gamepad.current.buttonSouth.wasPressedThisFrame)) return;
             var button = selected ? selected.GetComponent<Button>() : null;
             if (button && button.isActiveAndEnabled) button.onClick.Invoke();
@@ -68,7 +68,8 @@ namespace UnityEngine.EventSystems
         static int Pressed(Key arrow, Key letter, GamepadButton dpad)
         {
             bool pad = Gamepad.current != null && Gamepad.current[dpad].wasPressedThisFrame;
-            return pad || Keyboard.current[arrow].wasPressedThisFrame || Keyboard.current[letter].wasPressedThisFrame ? 1 : 0;
+            var keys = Keyboard.current;
+            return pad || (keys != null && (keys[arrow].wasPressedThisFrame || keys[letter].wasPressedThisFrame)) ? 1 : 0;
         }
     }
 }
